@@ -68,6 +68,14 @@ public static class Host
 		return go.transform.position + ((BoxCollider)go.GetComponent(typeof(BoxCollider))).center;
 	}
 
+	/// <summary>Drags a piece by its middle so that it lands on the cell's corner.</summary>
+	public static void DragOnto(Transform piece, Vector3 cell)
+	{
+		Vector3 grab = ((BoxCollider)piece.GetComponent(typeof(BoxCollider))).center;
+		Vector3 from = piece.position + grab;
+		Drag(from.x, from.y, cell.x + grab.x, cell.y + grab.y);
+	}
+
 	/// <summary>Grabs at one point, moves to another and lets go, a frame each.</summary>
 	public static void Drag(float fromX, float fromY, float toX, float toY)
 	{

@@ -39,9 +39,7 @@ public static class Program
 		foreach (Transform cell in GameObject.Find("Design").transform)
 		{
 			Transform piece = GameObject.Find("Inventory").transform.FindChild(cell.name);
-			Vector3 from = piece.position + ((BoxCollider)piece.GetComponent(typeof(BoxCollider))).center;
-			Vector3 to = cell.position + cell.renderer.bounds.size * 0.5f;
-			Host.Drag(from.x, from.y, to.x, to.y);
+			Host.DragOnto(piece, cell.position);
 			Console.WriteLine("  dragged {0} onto its cell at {1}: now at {2}, {3} of {4} placed",
 				cell.name, cell.position, piece.position, gameManager.Completed, gameManager.Total);
 		}

@@ -1,5 +1,6 @@
 // Test helpers: each test starts from fresh saved values in a scene of the example's, or in
 // one of the fewest objects that its job needs, and plays it as the example's host does.
+using System;
 using UnityEngine;
 using Xunit;
 
@@ -9,17 +10,22 @@ static class Play
 {
 	public static void Fresh(string level)
 	{
-		PlayerPrefs.DeleteAll();
-		Scenes.Register();
-		Host.Load(level);
+		Scene(level, level == Scenes.Map ? (Action)Scenes.BuildMissionMap : Scenes.BuildLevel);
 	}
 
-	/// <summary>A scene of the given objects only, made by the builder.</summary>
-	public static void Scene(string name, System.Action build)
+	/// <summary>A level of the given name, made by the builder, from fresh saved values.</summary>
+	public static void Scene(string name, Action build)
 	{
 		PlayerPrefs.DeleteAll();
+		Scenes.Register();
 		Application.RegisterLevel(name, build);
 		Host.Load(name);
+	}
+
+	/// <summary>The example's level with one change made to its scene.</summary>
+	public static void Level(string name, Action change)
+	{
+		Scene(name, () => { Scenes.BuildLevel(); change(); });
 	}
 
 	public static T Find<T>(string name) where T : Component
@@ -32,10 +38,42 @@ static class Play
 		return Find<tk2dTextMesh>(name).text;
 	}
 
+	public static string SpriteName(Component c)
+	{
+		return ((tk2dSprite)c.GetComponent(typeof(tk2dSprite))).CurrentSprite.name;
+	}
+
+	public static GameManager Manager { get { return Find<GameManager>("GameManager"); } }
+	public static Clock Clock { get { return Find<Clock>("Clock"); } }
+
+	public static Transform Piece(string name)
+	{
+		return GameObject.Find("Inventory").transform.FindChild(name);
+	}
+
+	public static Transform Cell(string name)
+	{
+		return GameObject.Find("Design").transform.FindChild(name);
+	}
+
 	public static void StartGame()
 	{
-		Fresh(Scenes.Level);
 		Host.Tap("StartGameButton");
 		Host.Seconds(1);
+	}
+
+	/// <summary>Drags an inventory piece onto each design cell of its name.</summary>
+	public static void PlaceAll()
+	{
+		foreach (Transform cell in GameObject.Find("Design").transform)
+			Host.DragOnto(Piece(cell.name), cell.position);
+	}
+
+	public static void Buy(string powerup)
+	{
+		Host.Tap(powerup);
+		Host.Seconds(1);
+		Host.Tap("Yes");
+		Host.Seconds(2);
 	}
 }
