@@ -125,7 +125,7 @@ public class InputController : MonoBehaviour {
 		float unlockTime = 2.0f;
 		// The whole seal drains in about 2 seconds, at one 10-coin step per timePerGold, so the
 		// cost is expected to be a multiple of 10.
-		float timePerGold = unlockTime / levelController.SealCost;
+		float timePerGold = unlockTime * 10 / levelController.SealCost;
 		float timeElapsed = 0;
 		
 		
