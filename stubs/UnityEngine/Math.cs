@@ -129,7 +129,7 @@ namespace UnityEngine
 		private static readonly System.Random source = new System.Random();
 
 		/// <summary>Both ends included.</summary>
-		public static float Range(float min, float max) { return min + source.Next(0, (1 << 24) + 1) / (float)(1 << 24) * (max - min); }
+		public static float Range(float min, float max) { return (float)(min + (max - (double)min) * source.Next(0, (1 << 24) + 1) / (1 << 24)); }
 
 		/// <summary>The top is excluded.</summary>
 		public static int Range(int min, int max) { return max <= min ? min : source.Next(min, max); }
