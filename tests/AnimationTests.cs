@@ -44,9 +44,9 @@ public class AnimationTests
 		BoxCollider box = (BoxCollider)bar.GetComponent(typeof(BoxCollider));
 		Assert.Equal(2f, bar.position.x);
 		Host.Tap("StartGameButton");
-		Host.Frames(4);
-		Assert.InRange(bar.position.x, -2, 1.9f);
-		Assert.False(box.enabled);
+		while (box.enabled)
+			Host.Frames(1);
+		Assert.Equal(-2f, bar.position.x);
 		Assert.True(Play.Find<tk2dSprite>("block_bar").color.a < 1);
 		Host.Seconds(1);
 		Assert.Equal(2f, bar.position.x);
@@ -108,16 +108,19 @@ public class AnimationTests
 		Scene();
 		Transform bubble = Find("Bubble");
 		Assert.Equal(0f, bubble.localScale.x);
-		float scale = 0, wobble = 0;
+		float scale = 0, x = 10;
+		int right = 0, left = 0;
 		for (int i = 0; i < 60 / Host.FrameTime && bubble.position.y < 16; i++)
 		{
 			Host.Frames(1);
 			scale = Math.Max(scale, bubble.localScale.x);
-			wobble = Math.Max(wobble, Math.Abs(bubble.position.x - 10));
+			right += bubble.position.x > x ? 1 : 0;
+			left += bubble.position.x < x ? 1 : 0;
+			x = bubble.position.x;
 		}
 		Assert.True(bubble.position.y >= 16);
 		Assert.InRange(scale, 0.6f, 1.04f);
-		Assert.True(wobble > 0);
+		Assert.True(right > 0 && left > 0);
 		Assert.Equal(-2f, Max(1.5f, () => -bubble.position.y));
 	}
 
@@ -152,19 +155,22 @@ public class AnimationTests
 		Assert.Equal(-0.1f, highlight.localPosition.z);
 		Host.Seconds(2);
 		Assert.Equal(0f, highlight.localScale.x);
+		Assert.True(Max(5, () => highlight.localScale.x) > 0);
 	}
 
 	[Fact]
 	public void TheReadyFrameSlidesToItsMirrorAndTheCounterWidensAndShrinks()
 	{
 		Scene();
-		Host.Seconds(0.95f);
-		Assert.InRange(Find("Frame").localPosition.x, -0.5f, 0.5f);
+		Host.Seconds(0.8f);
 		Assert.Equal(1f, Find("Counter").localScale.x);
-		Host.Seconds(1.5f);
+		Host.Seconds(0.2f);
+		Assert.InRange(Find("Frame").localPosition.x, -0.5f, 0.5f);
+		Host.Seconds(0.6f);
+		Assert.Equal(0f, Find("Counter").localScale.x);
+		Host.Seconds(0.9f);
 		Assert.Equal(-8f, Find("Frame").localPosition.x, 1);
 		Assert.False(Play.Find<ReadyFrame>("Frame").enabled);
-		Assert.Equal(0f, Find("Counter").localScale.x);
 	}
 
 	[Fact]

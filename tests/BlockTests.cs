@@ -29,7 +29,7 @@ public class BlockTests
 		Host.DragOnto(piece, new Vector3(14, 15, 0));
 		Assert.Equal(new Vector3(14, 15, 0), piece.position);
 		Assert.Equal("PlayField", piece.parent.name);
-		Host.DragOnto(piece, new Vector3(3, 15, 0));
+		Host.DragOnto(piece, new Vector3(7, 15, 0));
 		Host.Seconds(1);
 		Assert.Equal(new Vector3(2, 6, 0), piece.position);
 		Assert.Equal("Inventory", piece.parent.name);

@@ -44,9 +44,9 @@ public class ClockTests
 		Assert.Equal(0, PowerupTests.Slices("minute_slice"));
 		Assert.False(Play.Clock.spacer.activeSelf);
 
-		Play.Clock.SetTime(130);
+		Play.Clock.SetTime(121);
 		Assert.Equal(2, PowerupTests.Slices("minute_slice"));
-		Assert.Equal(10, PowerupTests.Slices("SecondSlice"));
+		Assert.Equal(1, PowerupTests.Slices("SecondSlice"));
 		Assert.True(Play.Clock.spacer.activeSelf);
 	}
 

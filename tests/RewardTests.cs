@@ -3,6 +3,18 @@ using Xunit;
 
 public class RewardTests
 {
+	/// <summary>Starts the game and, just after the clock ticks, sets the seconds left and places every block.</summary>
+	static void FinishWithSecondsLeft(int seconds)
+	{
+		Play.StartGame();
+		int ticked = Play.Clock.Seconds;
+		while (Play.Clock.Seconds == ticked)
+			Host.Frames(1);
+		Play.Clock.SetTime(seconds);
+		Play.PlaceAll();
+		Assert.Equal(seconds, Play.Clock.Seconds);
+	}
+
 	[Fact]
 	public void PlacingTheLastBlockPaysTheStarsReward()
 	{
@@ -32,9 +44,7 @@ public class RewardTests
 		PlayerPrefs.SetString("Game/Level_1/Star", "Gold");
 		PlayerPrefs.SetInt("Stat/GoldStreakCount", 4);
 		PlayerPrefs.SetInt("Stat/LongestStreakOfGold", 4);
-		Play.StartGame();
-		Play.Clock.SetTime(5);
-		Play.PlaceAll();
+		FinishWithSecondsLeft(3);
 		Host.Seconds(8);
 		Assert.Equal("Gold", PlayerPrefs.GetString("Game/Level_1/Star"));
 		Assert.False(PlayerPrefs.HasKey("Game/NewStar"));
@@ -48,9 +58,7 @@ public class RewardTests
 	public void BronzeUnderThreeSecondsLeft()
 	{
 		Play.Fresh(Scenes.Level);
-		Play.StartGame();
-		Play.Clock.SetTime(2);
-		Play.PlaceAll();
+		FinishWithSecondsLeft(0);
 		Host.Seconds(8);
 		Assert.Equal("Bronze", PlayerPrefs.GetString("Game/Level_1/Star"));
 		Assert.Equal(1, PlayerPrefs.GetInt("Stat/StarsBronze"));
@@ -63,8 +71,7 @@ public class RewardTests
 		Play.Fresh(Scenes.Level);
 		PlayerPrefs.SetInt("Stat/GoldStreakCount", 2);
 		PlayerPrefs.SetInt("Stat/LongestStreakOfGold", 3);
-		Play.StartGame();
-		Play.PlaceAll();
+		FinishWithSecondsLeft(6);
 		Assert.Equal(3, PlayerPrefs.GetInt("Stat/GoldStreakCount"));
 		Assert.Equal(3, PlayerPrefs.GetInt("Stat/LongestStreakOfGold"));
 		Play.Fresh(Scenes.Level);

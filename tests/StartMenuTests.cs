@@ -50,6 +50,8 @@ public class StartMenuTests
 		Transform menu = GameObject.Find("PowerupMenu").transform;
 		Vector3 slider = Host.Centre("PowerupMenuSlider");
 		Host.Press(slider.x, slider.y);
+		Host.Move(slider.x + 15, slider.y);
+		Assert.Equal(20.5f, menu.localPosition.x);
 		Host.Move(slider.x + 4, slider.y);
 		Assert.Equal(14.5f, menu.localPosition.x, 3);
 		Host.Release();
