@@ -62,13 +62,19 @@ public class BlockTests
 	}
 
 	[Fact]
-	public void NothingMovesWhileTheClockIsStopped()
+	public void NothingMovesWhileTheClockIsStoppedUnlessClockless()
 	{
 		Play.Fresh(Scenes.Level);
 		Host.Seconds(1);
 		Transform piece = Play.Piece("block_bar");
 		Host.DragOnto(piece, new Vector3(12, 14, 0));
 		Assert.Equal(new Vector3(2, 6, 0), piece.position);
+
+		Play.Level("Clockless", () => Play.Find<BlockManager>("GameManager").clocklessOperation = true);
+		Host.Seconds(1);
+		piece = Play.Piece("block_bar");
+		Host.DragOnto(piece, new Vector3(12, 14, 0));
+		Assert.Equal(new Vector3(12, 14, 0), piece.position);
 	}
 
 	[Fact]

@@ -67,7 +67,7 @@ namespace UnityEngine
 		public bool activeSelf { get { return active; } }
 
 		/// <summary>Active in the scene: this object and all its parents are active.</summary>
-		public bool activeInHierarchy
+		internal bool activeInHierarchy
 		{
 			get { return active && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
 		}
