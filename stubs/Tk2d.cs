@@ -9,7 +9,6 @@ public class tk2dSpriteDefinition
 
 public class tk2dSpriteCollectionData
 {
-	public string name;
 }
 
 public class tk2dBaseSprite : MonoBehaviour
