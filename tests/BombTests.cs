@@ -35,6 +35,14 @@ public class BombTests
 		Assert.Equal(0f, bomb.localScale.x);
 		Assert.Null(GameObject.Find("BombGuideVertical"));
 		Assert.True(Play.Clock.TimerActive);
+
+		// The vanished icon can't be pressed: the clock runs on and a release over a block keeps it.
+		Host.Press(12, 6);
+		Assert.True(Play.Clock.TimerActive);
+		Host.Move(15, 5);
+		Host.Release();
+		Host.Frames(1);
+		Assert.Equal(2, GameObject.Find("Design").transform.childCount);
 	}
 
 	[Fact]

@@ -51,15 +51,18 @@ public class PowerupTests
 	}
 
 	[Fact]
-	public void NoClosesTheConfirmation()
+	public void NoClosesTheConfirmationAndATapWhereYesLiesThenBuysNothing()
 	{
 		Play.Fresh(Scenes.Level);
-		Host.Tap("BuyBomb");
+		Host.Tap("BuyTime");
 		Host.Seconds(1);
 		Assert.Equal(1f, GameObject.Find("PurchaseConfirm").transform.localScale.y);
 		Host.Tap("No");
 		Host.Seconds(1);
 		Assert.Equal(0f, GameObject.Find("PurchaseConfirm").transform.localScale.y);
+		Host.Tap("Yes");
+		Host.Seconds(2);
 		Assert.Equal(2250, PlayerPrefs.GetInt("Game/Coins"));
+		Assert.Equal(42, Play.Clock.Seconds);
 	}
 }

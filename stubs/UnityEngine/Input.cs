@@ -103,8 +103,9 @@ namespace UnityEngine
 				BoxCollider box = (BoxCollider)go.GetComponent(typeof(BoxCollider));
 				if (box == null || !box.enabled || !go.activeInHierarchy)
 					continue;
-				Vector3 center = go.transform.position + box.center;
-				Vector3 half = box.size * 0.5f;
+				Vector3 scale = WorldScale(go.transform);
+				Vector3 center = go.transform.position + Scaled(box.center, scale);
+				Vector3 half = Scaled(box.size, scale) * 0.5f;
 				float enter = 0;
 				float exit = float.PositiveInfinity;
 				if (Slab(origin.x, direction.x, center.x - half.x, center.x + half.x, ref enter, ref exit)
@@ -118,6 +119,17 @@ namespace UnityEngine
 				}
 			}
 		}
+
+		// A box is scaled with its object and the object's parents.
+		private static Vector3 WorldScale(Transform transform)
+		{
+			Vector3 scale = Vector3.one;
+			for (Transform t = transform; t != null; t = t.parent)
+				scale = Scaled(scale, t.localScale);
+			return scale;
+		}
+
+		private static Vector3 Scaled(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
 
 		// Narrows the ray's span [enter, exit] to the part inside min..max on one axis.
 		private static bool Slab(float origin, float direction, float min, float max, ref float enter, ref float exit)
