@@ -8,11 +8,14 @@ public static class Scenes
 {
 	public const string Map = "MissionMap";
 	public const string Level = "Level_1";
+	public const string Challenge = "Level_3";
 
 	public static void Register()
 	{
 		Application.RegisterLevel(Map, BuildMissionMap);
 		Application.RegisterLevel(Level, BuildLevel);
+		Application.RegisterLevel("Level_2", BuildLevel);
+		Application.RegisterLevel(Challenge, BuildChallenge);
 	}
 
 	//===================================
@@ -30,7 +33,7 @@ public static class Scenes
 
 		Tile(Level, 4, 8, true, "Level_2");
 		Tile("Level_2", 10, 8, false, "Level_3");
-		LevelController challenge = Tile("Level_3", 40, 8, false, string.Empty);
+		LevelController challenge = Tile(Challenge, 40, 8, false, string.Empty);
 		challenge.challengeLevel = true;
 		challenge.challengeCost = 50;
 		challenge.seal = Make("Seal", challenge.transform, 0, 0, -0.2f);
@@ -78,16 +81,17 @@ public static class Scenes
 		// The inventory entries; the design holds copies of the same blocks, placed off the grid.
 		Transform inventory = Make("Inventory", null, 0, 0, 0).transform;
 		Add<BlockAppear>(Piece("block_square", inventory, 2, 12, 0, 2, 2));
-		Add<BlockAppear>(Piece("block_bar", inventory, 2, 6, 0, 4, 1));
+		Add<BlockAppear>(Piece("block_bar", inventory, 2, 6, 0, 4, 2));
 		GameObject design = Make("Design", null, 0, 0, 10);
 		Add<ConvertToPlan>(design).gameManager = gameManager;
 		Piece("block_square", design.transform, 10.2f, 3.9f, 0.3f, 2, 2);
 		Piece("block_square", design.transform, 13.8f, 4.1f, 0.3f, 2, 2);
-		Piece("block_bar", design.transform, 18.1f, 10.2f, 0.3f, 4, 1);
+		Piece("block_bar", design.transform, 18.1f, 10.2f, 0.3f, 4, 2);
 
 		gameManager.startMenu = StartMenu();
 		gameManager.levelSuccess = LevelSuccess("LevelSuccess");
 		gameManager.challengeSuccess = LevelSuccess("ChallengeSuccess");
+		Add<LoadLevel>(gameManager.challengeSuccess.transform.FindChild("ContinueButton").gameObject).level = Map;
 		gameManager.pauseMenu = InGameMenu("PauseMenu");
 		gameManager.levelFail = InGameMenu("LevelFail");
 
@@ -104,6 +108,13 @@ public static class Scenes
 		Add<Shredder>(shredder);
 		Sprite(Make("Pin", shredder.transform, 1, 1, -0.2f), "shredder_pin");
 		Sprite(Make("Blades", shredder.transform, 0, 0, -0.1f), "shredder_blades");
+	}
+
+	/// <summary>The same level, made a challenge.</summary>
+	public static void BuildChallenge()
+	{
+		BuildLevel();
+		((GameManager)GameObject.Find("GameManager").GetComponent(typeof(GameManager))).isAChallengeLevel = true;
 	}
 
 	static Clock MakeClock(GameManager gameManager)
@@ -135,6 +146,7 @@ public static class Scenes
 	static GameObject StartMenu()
 	{
 		Transform menu = Make("StartMenu", null, 0, 0, 0).transform;
+		Cover(menu, -4.5f);
 		Text(Make("LevelTitle", menu, 12, 16, -5), string.Empty);
 		Transform rewards = Make("LevelRewards", menu, 0, 0, 0).transform;
 		Text(Make("RewardGold", rewards, 2, 15, -5), string.Empty);
@@ -181,7 +193,7 @@ public static class Scenes
 		return dialog.gameObject;
 	}
 
-	// The pause and fail menus: a background that scrolls down into view, and four buttons.
+	// The pause and fail menus: a background that scrolls down into view, a cover, and four buttons.
 	static GameObject InGameMenu(string name)
 	{
 		Transform menu = Make(name, null, 0, 0, 0).transform;
@@ -189,6 +201,7 @@ public static class Scenes
 		background.scrollOnStart = false;
 		background.speed = 5;
 		background.stop = new Vector3(0, 0, -8);
+		Cover(menu, -8.5f);
 		Block("ResumeButton", "button_resume", menu, 14, 10, -9, 4, 2);
 		Block("RestartButton", "button_restart", menu, 14, 7, -9, 4, 2);
 		Block("MenuButton", "button_menu", menu, 14, 4, -9, 4, 2);
@@ -206,6 +219,14 @@ public static class Scenes
 		go.transform.parent = parent;
 		go.transform.localPosition = new Vector3(x, y, z);
 		return go;
+	}
+
+	/// <summary>A full-screen box behind a menu's buttons, so that a press reaches nothing beneath the menu.</summary>
+	static void Cover(Transform menu, float z)
+	{
+		BoxCollider box = Add<BoxCollider>(Make("Cover", menu, 0, 0, z));
+		box.size = new Vector3(32, 18, 1);
+		box.center = new Vector3(16, 9, 0);
 	}
 
 	public static T Add<T>(GameObject go) where T : Component

@@ -65,13 +65,15 @@ public class BlockTests
 	public void NothingMovesWhileTheClockIsStoppedUnlessClockless()
 	{
 		Play.Fresh(Scenes.Level);
-		Host.Seconds(1);
+		Play.StartGame();
+		Play.Clock.TimerActive = false;
 		Transform piece = Play.Piece("block_bar");
 		Host.DragOnto(piece, new Vector3(12, 14, 0));
 		Assert.Equal(new Vector3(2, 6, 0), piece.position);
 
 		Play.Level("Clockless", () => Play.Find<BlockManager>("GameManager").clocklessOperation = true);
-		Host.Seconds(1);
+		Play.StartGame();
+		Play.Clock.TimerActive = false;
 		piece = Play.Piece("block_bar");
 		Host.DragOnto(piece, new Vector3(12, 14, 0));
 		Assert.Equal(new Vector3(12, 14, 0), piece.position);

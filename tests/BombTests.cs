@@ -13,6 +13,18 @@ public class BombTests
 	}
 
 	[Fact]
+	public void TheStartMenuCoversTheIcon()
+	{
+		Play.Fresh(Scenes.Level);
+		Host.Press(5, 2);
+		Host.Move(11, 5);
+		Host.Release();
+		Host.Frames(1);
+		Assert.False(Play.Clock.TimerActive);
+		Assert.Equal(new Vector3(4, 1, -3), GameObject.Find("PowerupBomb").transform.position);
+	}
+
+	[Fact]
 	public void ABombOverADesignBlockRemovesOnePieceOfItsName()
 	{
 		Play.Fresh(Scenes.Level);

@@ -97,16 +97,26 @@ public class RewardTests
 	}
 
 	[Fact]
-	public void AChallengeLevelSavesItsStateInsteadOfAReward()
+	public void AChallengeLevelFromItsTileSavesItsStateInsteadOfARewardAndContinuesToTheMap()
 	{
-		Play.Level("Challenge_1", () => Play.Manager.isAChallengeLevel = true);
+		Play.Fresh(Scenes.Map);
+		PlayerPrefs.SetString("Game/Level_3/State", "Open");
+		PlayerPrefs.SetFloat("Game/MenuPos", 16);
+		Host.Load(Scenes.Map);
+		Host.Seconds(0.5f);
+		Host.Tap(Scenes.Challenge);
+		Host.Frames(2);
 		Play.StartGame();
 		Play.PlaceAll();
 		Host.Seconds(2);
-		Assert.Equal("Complete", PlayerPrefs.GetString("Game/Challenge_1/State"));
-		Assert.Equal("Challenge 1", Play.Text("LevelTitle"));
+		Assert.Equal("Complete", PlayerPrefs.GetString("Game/Level_3/State"));
+		Assert.Equal("Level 3", Play.Text("LevelTitle"));
 		Assert.Equal(1f, GameObject.Find("ContinueButton").transform.localScale.x);
 		Assert.Equal(2250, PlayerPrefs.GetInt("Game/Coins"));
-		Assert.False(PlayerPrefs.HasKey("Game/Challenge_1/Star"));
+		Assert.False(PlayerPrefs.HasKey("Game/Level_3/Star"));
+		Host.Tap("ContinueButton");
+		Host.Frames(1);
+		Assert.Equal(Scenes.Map, Application.loadedLevelName);
+		Assert.Equal("tile_complete", Play.SpriteName(GameObject.Find(Scenes.Challenge).transform));
 	}
 }

@@ -28,7 +28,7 @@ public class SetupTests
 		{
 			GameObject design = Scenes.Make("Design", null, 0, 0, 10);
 			Scenes.Add<ConvertToPlan>(design);
-			Scenes.Piece("block_bar", design.transform, 3.4f, 2.6f, 0.5f, 4, 1);
+			Scenes.Piece("block_bar", design.transform, 3.4f, 2.6f, 0.5f, 4, 2);
 		});
 		Transform cell = Play.Cell("block_bar");
 		Assert.Equal(new Vector3(3, 3, 0), cell.localPosition);
