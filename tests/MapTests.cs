@@ -72,11 +72,12 @@ public class MapTests
 		Assert.Equal(Scenes.Level, Application.loadedLevelName);
 	}
 
-	static void SealedTileInView()
+	/// <summary>The map scrolled to the challenge tile, saved in the given state with the given seal.</summary>
+	internal static void ChallengeTileInView(string state, int seal)
 	{
 		Play.Fresh(Scenes.Map);
-		PlayerPrefs.SetString("Game/Level_3/State", "Sealed");
-		PlayerPrefs.SetInt("Game/Level_3/Seal", 50);
+		PlayerPrefs.SetString("Game/Level_3/State", state);
+		PlayerPrefs.SetInt("Game/Level_3/Seal", seal);
 		PlayerPrefs.SetFloat("Game/MenuPos", 16);
 		Reload();
 		Host.Seconds(0.5f);
@@ -85,7 +86,7 @@ public class MapTests
 	[Fact]
 	public void TappingASealedTileDrainsItsCostInStepsOfTenThenOpensIt()
 	{
-		SealedTileInView();
+		ChallengeTileInView("Sealed", 50);
 		Assert.Equal(16f, Camera.position.x);
 		Host.Tap("Level_3");
 		Host.Seconds(1);
@@ -102,7 +103,7 @@ public class MapTests
 	[Fact]
 	public void WithTooFewCoinsASealedTileOnlyWarns()
 	{
-		SealedTileInView();
+		ChallengeTileInView("Sealed", 50);
 		Play.Find<CoinBar>("CoinBar").RemoveCoins(2210);
 		Host.Seconds(3);
 		Host.Tap("Level_3");

@@ -99,11 +99,7 @@ public class RewardTests
 	[Fact]
 	public void AChallengeLevelFromItsTileSavesItsStateInsteadOfARewardAndContinuesToTheMap()
 	{
-		Play.Fresh(Scenes.Map);
-		PlayerPrefs.SetString("Game/Level_3/State", "Open");
-		PlayerPrefs.SetFloat("Game/MenuPos", 16);
-		Host.Load(Scenes.Map);
-		Host.Seconds(0.5f);
+		MapTests.ChallengeTileInView("Open", 0);
 		Host.Tap(Scenes.Challenge);
 		Host.Frames(2);
 		Play.StartGame();
