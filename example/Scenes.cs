@@ -189,6 +189,7 @@ public static class Scenes
 		Text(Make("CoinsEarned", dialog, 27, 16, 0), string.Empty);
 		Block("ContinueButton", "button_continue", dialog, 14, 2, 0, 4, 2);
 		Add<PeekAtLevel>(Block("PeekButton", "button_peek", dialog, 2, 2, 0, 2, 2));
+		Cover(dialog, 0.5f);
 		dialog.gameObject.SetActive(false);
 		return dialog.gameObject;
 	}

@@ -25,6 +25,19 @@ public class BombTests
 	}
 
 	[Fact]
+	public void TheSuccessDialogCoversTheIcon()
+	{
+		Play.Fresh(Scenes.Level);
+		Play.Buy("BuyBomb");
+		Play.StartGame();
+		Play.PlaceAll();
+		Host.Press(5, 2);
+		Host.Release();
+		Host.Frames(1);
+		Assert.False(Play.Clock.TimerActive);
+	}
+
+	[Fact]
 	public void ABombOverADesignBlockRemovesOnePieceOfItsName()
 	{
 		Play.Fresh(Scenes.Level);
