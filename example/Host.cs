@@ -1,5 +1,6 @@
 // The engine's part of the example: frames of a fixed length, and mouse input given in world
-// units, turned into the screen pixels that the camera sees.
+// units, turned into the screen pixels that the camera sees; with it, the start menu's taps that
+// buy a powerup and start the game.
 using System;
 using UnityEngine;
 
@@ -83,5 +84,20 @@ public static class Host
 		Move(toX, toY);
 		Release();
 		Frames(3);
+	}
+
+	/// <summary>Taps a powerup on the start menu, then Yes on its confirmation.</summary>
+	public static void Buy(string powerup)
+	{
+		Tap(powerup);
+		Seconds(1);
+		Tap("Yes");
+		Seconds(2);
+	}
+
+	public static void StartGame()
+	{
+		Tap("StartGameButton");
+		Seconds(1);
 	}
 }

@@ -22,16 +22,12 @@ public static class Program
 			Text("LevelTitle"), Text("RewardGold"), Text("RewardSilver"), Text("RewardBronze"), Text("TimePrice"), Text("BombPrice"));
 		PrintClock();
 
-		Host.Tap("BuyTime");
-		Host.Seconds(1);
-		Host.Tap("Yes");
-		Host.Seconds(2);
+		Host.Buy("BuyTime");
 		Step("Bought a time powerup");
 		Console.WriteLine("  time powerup shows '{0}', coin bar shows {1}", Text("TimeAmount"), Text("Coins"));
 		PrintClock();
 
-		Host.Tap("StartGameButton");
-		Host.Seconds(1);
+		Host.StartGame();
 		Step("Started the game");
 		Console.WriteLine("  games played {0}, design at {1}", PlayerPrefs.GetInt("Stat/GamesPlayed"), GameObject.Find("Design").transform.position);
 

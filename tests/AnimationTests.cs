@@ -59,7 +59,7 @@ public class AnimationTests
 	{
 		Level();
 		Assert.Equal(0f, Find("Seeker").position.z);
-		Play.StartGame();
+		Host.StartGame();
 		Assert.Equal(20f, Max(7, () => -Find("Seeker").position.z));
 		Assert.Equal(0f, Max(4.5f, () => Find("Seeker").position.z));
 	}
@@ -69,7 +69,7 @@ public class AnimationTests
 	{
 		Level();
 		Assert.Equal(0f, Find("Hint").position.z);
-		Play.StartGame();
+		Host.StartGame();
 		Assert.Equal(1f, Play.Find<tk2dSprite>("Hint").color.a);
 		Assert.Equal(-9.5f, Find("Hint").position.z);
 		Assert.InRange(Max(3, () => Find("Hint").localScale.x), 1.1f, 1.13f);

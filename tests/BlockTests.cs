@@ -7,7 +7,7 @@ public class BlockTests
 	public void ABlockDroppedOnItsCellScores()
 	{
 		Play.Fresh(Scenes.Level);
-		Play.StartGame();
+		Host.StartGame();
 		Transform piece = Play.Piece("block_bar");
 		Transform cell = Play.Cell("block_bar");
 		Host.DragOnto(piece, cell.position);
@@ -24,7 +24,7 @@ public class BlockTests
 	public void ADropInTheInventoryGlidesBackToItsSlot()
 	{
 		Play.Fresh(Scenes.Level);
-		Play.StartGame();
+		Host.StartGame();
 		Transform piece = Play.Piece("block_bar");
 		Host.DragOnto(piece, new Vector3(14, 15, 0));
 		Assert.Equal(new Vector3(14, 15, 0), piece.position);
@@ -39,7 +39,7 @@ public class BlockTests
 	public void ADropOnAnotherBlocksCellDoesNotScore()
 	{
 		Play.Fresh(Scenes.Level);
-		Play.StartGame();
+		Host.StartGame();
 		Transform piece = Play.Piece("block_bar");
 		Host.DragOnto(piece, Play.Cell("block_square").position);
 		Assert.Equal(new Vector3(10, 4, 0), piece.position);
@@ -52,7 +52,7 @@ public class BlockTests
 	public void BlocksStopAtLockedBlocksAndStayInTheField()
 	{
 		Play.Fresh(Scenes.Level);
-		Play.StartGame();
+		Host.StartGame();
 		Host.DragOnto(Play.Piece("block_square"), new Vector3(10, 4, 0));
 		Transform second = Play.Piece("block_square");
 		Host.DragOnto(second, new Vector3(10, 4, 0));
@@ -65,14 +65,14 @@ public class BlockTests
 	public void NothingMovesWhileTheClockIsStoppedUnlessClockless()
 	{
 		Play.Fresh(Scenes.Level);
-		Play.StartGame();
+		Host.StartGame();
 		Play.Clock.TimerActive = false;
 		Transform piece = Play.Piece("block_bar");
 		Host.DragOnto(piece, new Vector3(12, 14, 0));
 		Assert.Equal(new Vector3(2, 6, 0), piece.position);
 
 		Play.Level("Clockless", () => Play.Find<BlockManager>("GameManager").clocklessOperation = true);
-		Play.StartGame();
+		Host.StartGame();
 		Play.Clock.TimerActive = false;
 		piece = Play.Piece("block_bar");
 		Host.DragOnto(piece, new Vector3(12, 14, 0));
@@ -83,7 +83,7 @@ public class BlockTests
 	public void ANewTouchGrabsABlock()
 	{
 		Play.Fresh(Scenes.Level);
-		Play.StartGame();
+		Host.StartGame();
 		Transform piece = Play.Piece("block_bar");
 		Touch touch = new Touch { fingerId = 3, phase = TouchPhase.Began };
 		Vector3 p = Host.ToScreen(3, 6.5f);

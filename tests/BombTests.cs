@@ -8,7 +8,7 @@ public class BombTests
 	{
 		Play.Fresh(Scenes.Level);
 		Assert.NotNull(GameObject.Find("PowerupBomb"));
-		Play.StartGame();
+		Host.StartGame();
 		Assert.Null(GameObject.Find("PowerupBomb"));
 	}
 
@@ -28,8 +28,8 @@ public class BombTests
 	public void TheSuccessDialogCoversTheIcon()
 	{
 		Play.Fresh(Scenes.Level);
-		Play.Buy("BuyBomb");
-		Play.StartGame();
+		Host.Buy("BuyBomb");
+		Host.StartGame();
 		Play.PlaceAll();
 		Host.Press(5, 2);
 		Host.Release();
@@ -41,8 +41,8 @@ public class BombTests
 	public void ABombOverADesignBlockRemovesOnePieceOfItsName()
 	{
 		Play.Fresh(Scenes.Level);
-		Play.Buy("BuyBomb");
-		Play.StartGame();
+		Host.Buy("BuyBomb");
+		Host.StartGame();
 		Transform bomb = GameObject.Find("PowerupBomb").transform;
 		Host.Press(5, 2);
 		Host.Move(11.3f, 5.2f);
@@ -74,8 +74,8 @@ public class BombTests
 	public void AMissUsesNoBombAndAFieldBlockIsDestroyed()
 	{
 		Play.Fresh(Scenes.Level);
-		Play.Buy("BuyBomb");
-		Play.StartGame();
+		Host.Buy("BuyBomb");
+		Host.StartGame();
 		Transform square = Play.Piece("block_square");
 		Host.DragOnto(square, new Vector3(12, 12, 0));
 		Transform bomb = GameObject.Find("PowerupBomb").transform;

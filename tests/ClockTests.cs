@@ -7,7 +7,7 @@ public class ClockTests
 	public void RunningOutFailsTheLevel()
 	{
 		Play.Fresh(Scenes.Level);
-		Play.StartGame();
+		Host.StartGame();
 		Clock clock = Play.Clock;
 		Assert.True(clock.TimerActive);
 		Assert.InRange(clock.Seconds, 40, 42);
@@ -30,7 +30,7 @@ public class ClockTests
 		// An unlisted difficulty leaves no time at all: the level fails as soon as the clock runs.
 		Play.Level("Unknown", () => Play.Clock.difficultyLevel = 9);
 		Assert.Equal(0, Play.Clock.Seconds);
-		Play.StartGame();
+		Host.StartGame();
 		Host.Seconds(1);
 		Assert.NotNull(GameObject.Find("LevelFail"));
 	}
@@ -68,7 +68,7 @@ public class ClockTests
 	public void LowTimePulsesAndVibrates()
 	{
 		Play.Fresh(Scenes.Level);
-		Play.StartGame();
+		Host.StartGame();
 		int vibrations = Handheld.vibrations;
 		Play.Clock.SetTime(7);
 		Host.Seconds(3);
@@ -84,7 +84,7 @@ public class ClockTests
 		Play.Fresh(Scenes.Level);
 		Assert.True(Play.Clock.clockPaused.gameObject.activeSelf);
 		Assert.Equal(42, Play.Clock.Seconds);
-		Play.StartGame();
+		Host.StartGame();
 		Assert.False(Play.Clock.clockPaused.gameObject.activeSelf);
 	}
 }

@@ -6,7 +6,7 @@ public class PauseTests
 	static void Pause()
 	{
 		Play.Fresh(Scenes.Level);
-		Play.StartGame();
+		Host.StartGame();
 		Host.Tap("Clock");
 		Host.Seconds(0.5f);
 	}
@@ -59,7 +59,7 @@ public class PauseTests
 	public void TheFailMenuTakesTheSameButtons()
 	{
 		Play.Fresh(Scenes.Level);
-		Play.StartGame();
+		Host.StartGame();
 		Play.Clock.SetTime(0);
 		Host.Seconds(2);
 		Assert.NotNull(GameObject.Find("LevelFail"));
@@ -73,7 +73,7 @@ public class PauseTests
 	public void PeekingAtACompletedLevelMovesTheDialogBackWhileHeld()
 	{
 		Play.Fresh(Scenes.Level);
-		Play.StartGame();
+		Host.StartGame();
 		Play.PlaceAll();
 		Vector3 peek = Host.Centre("PeekButton");
 		Host.Press(peek.x, peek.y);

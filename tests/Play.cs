@@ -56,24 +56,10 @@ static class Play
 		return GameObject.Find("Design").transform.FindChild(name);
 	}
 
-	public static void StartGame()
-	{
-		Host.Tap("StartGameButton");
-		Host.Seconds(1);
-	}
-
 	/// <summary>Drags an inventory piece onto each design cell of its name.</summary>
 	public static void PlaceAll()
 	{
 		foreach (Transform cell in GameObject.Find("Design").transform)
 			Host.DragOnto(Piece(cell.name), cell.position);
-	}
-
-	public static void Buy(string powerup)
-	{
-		Host.Tap(powerup);
-		Host.Seconds(1);
-		Host.Tap("Yes");
-		Host.Seconds(2);
 	}
 }

@@ -15,7 +15,7 @@ public class PowerupTests
 	public void BuyingTimeSpendsThePriceAndAddsFiveSeconds()
 	{
 		Play.Fresh(Scenes.Level);
-		Play.Buy("BuyTime");
+		Host.Buy("BuyTime");
 		Assert.Equal(2175, PlayerPrefs.GetInt("Game/Coins"));
 		Assert.Equal(75, PlayerPrefs.GetInt("Stat/CoinsUsed"));
 		Assert.Equal(1, PlayerPrefs.GetInt("Stat/PowerupsTimeUsed"));
@@ -30,7 +30,7 @@ public class PowerupTests
 	public void BuyingABombAddsOne()
 	{
 		Play.Fresh(Scenes.Level);
-		Play.Buy("BuyBomb");
+		Host.Buy("BuyBomb");
 		Assert.Equal(2200, PlayerPrefs.GetInt("Game/Coins"));
 		Assert.Equal(1, PlayerPrefs.GetInt("Stat/PowerupsBombUsed"));
 		Assert.Equal("x1", Play.Text("BombAmount"));
@@ -42,7 +42,7 @@ public class PowerupTests
 	{
 		Play.Fresh(Scenes.Level);
 		Play.Find<CoinBar>("CoinBar").RemoveCoins(2200);
-		Play.Buy("BuyTime");
+		Host.Buy("BuyTime");
 		Assert.Equal(50, PlayerPrefs.GetInt("Game/Coins"));
 		Assert.False(PlayerPrefs.HasKey("Stat/PowerupsTimeUsed"));
 		Assert.Equal(42, Play.Clock.Seconds);

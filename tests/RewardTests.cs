@@ -6,7 +6,7 @@ public class RewardTests
 	/// <summary>Starts the game and, just after the clock ticks, sets the seconds left and places every block.</summary>
 	static void FinishWithSecondsLeft(int seconds)
 	{
-		Play.StartGame();
+		Host.StartGame();
 		int ticked = Play.Clock.Seconds;
 		while (Play.Clock.Seconds == ticked)
 			Host.Frames(1);
@@ -19,7 +19,7 @@ public class RewardTests
 	public void PlacingTheLastBlockPaysTheStarsReward()
 	{
 		Play.Fresh(Scenes.Level);
-		Play.StartGame();
+		Host.StartGame();
 		Play.PlaceAll();
 		Assert.False(Play.Clock.TimerActive);
 		Assert.Equal(1, PlayerPrefs.GetInt("Stat/GamesCompleted"));
@@ -77,7 +77,7 @@ public class RewardTests
 		Play.Fresh(Scenes.Level);
 		PlayerPrefs.SetInt("Stat/GoldStreakCount", 3);
 		PlayerPrefs.SetInt("Stat/LongestStreakOfGold", 3);
-		Play.StartGame();
+		Host.StartGame();
 		Play.PlaceAll();
 		Assert.Equal(4, PlayerPrefs.GetInt("Stat/LongestStreakOfGold"));
 	}
@@ -86,7 +86,7 @@ public class RewardTests
 	public void ATapSkipsTheCountButNotTheCoins()
 	{
 		Play.Fresh(Scenes.Level);
-		Play.StartGame();
+		Host.StartGame();
 		Play.PlaceAll();
 		Host.Press(16, 16);
 		Host.Seconds(2);
@@ -102,7 +102,7 @@ public class RewardTests
 		MapTests.ChallengeTileInView("Open", 0);
 		Host.Tap(Scenes.Challenge);
 		Host.Frames(2);
-		Play.StartGame();
+		Host.StartGame();
 		Play.PlaceAll();
 		Host.Seconds(2);
 		Assert.Equal("Complete", PlayerPrefs.GetString("Game/Level_3/State"));

@@ -11,7 +11,7 @@ public class ShredderTests
 		tk2dSprite pin = Play.Find<tk2dSprite>("Pin");
 		Host.Seconds(6);
 		Assert.False(shredder.Spinning);
-		Play.StartGame();
+		Host.StartGame();
 
 		int shows = 0, spins = 0, showsBeforeSpin = 0;
 		bool shown = false, spinning = false;
@@ -38,7 +38,7 @@ public class ShredderTests
 	public void ABlockDraggedIntoSpinningBladesGoesBack()
 	{
 		Play.Fresh(Scenes.Level);
-		Play.StartGame();
+		Host.StartGame();
 		Shredder shredder = Play.Find<Shredder>("Shredder");
 		while (!shredder.Spinning)
 			Host.Frames(1);

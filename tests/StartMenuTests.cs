@@ -14,7 +14,7 @@ public class StartMenuTests
 		Transform design = GameObject.Find("Design").transform;
 		Assert.Equal(new Vector3(6.75f, 5.35f, -4), design.position);
 
-		Play.StartGame();
+		Host.StartGame();
 		Assert.Null(GameObject.Find("StartMenu"));
 		Assert.Equal(1, PlayerPrefs.GetInt("Stat/GamesPlayed"));
 		Assert.Equal(new Vector3(0, 0, 10), design.position);
