@@ -244,7 +244,7 @@ public class BlockManager : MonoBehaviour
             // slot.
             if (shred)
             {
-                StartCoroutine(MoveToInitPosition());
+                yield return StartCoroutine(MoveToInitPosition());
                 break;
             }
 

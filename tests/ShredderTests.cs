@@ -43,9 +43,13 @@ public class ShredderTests
 		while (!shredder.Spinning)
 			Host.Frames(1);
 		Transform square = Play.Piece("block_square");
+		Transform bar = Play.Piece("block_bar");
 		Host.DragOnto(square, new Vector3(28, 1, 0));
+		// A grab while it goes back takes nothing, so the bar keeps its own slot.
+		Host.DragOnto(bar, new Vector3(12, 12, 0));
 		Host.Seconds(1);
 		Assert.Equal(new Vector3(2, 12, 0), square.position);
 		Assert.Equal("Inventory", square.parent.name);
+		Assert.Equal(new Vector3(2, 6, 0), bar.position);
 	}
 }
