@@ -614,10 +614,11 @@ public class GameManager : MonoBehaviour
 		//  GET REWARD
 		//===================================
 		reward = GetReward();
+		// No star time met: no reward, no coins.
+		if(reward == null) yield break;
 		
 		// The payout is read back from the reward's text mesh, so it equals the figure
-		// DoLevelCompleteInit wrote there. The reward is null when no star time was met, and the
-		// text must parse as an integer.
+		// DoLevelCompleteInit wrote there. The text must parse as an integer.
 		amount = int.Parse((reward.GetComponent(typeof(tk2dTextMesh)) as tk2dTextMesh).text);
 
 		//===================================
