@@ -20,6 +20,12 @@ public class BlockAppear : MonoBehaviour
             maxPosition = transform.position.z;
         }
     }
+
+    // The level's blocks go before the next level's Awake, so its maximum starts afresh.
+    public void OnDestroy ()
+    {
+        maxPosition = 0;
+    }
 	    
     public IEnumerator Start ()
     {

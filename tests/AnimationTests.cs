@@ -39,6 +39,8 @@ public class AnimationTests
 	[Fact]
 	public void BlocksSlideInOnceTheClockRuns()
 	{
+		// A level with a deeper block first: the next level's delays come from its own depths.
+		Play.Level("Deep", () => Play.Piece("block_bar").position = new Vector3(2, 6, 10));
 		Level();
 		Transform bar = Play.Piece("block_bar");
 		BoxCollider box = (BoxCollider)bar.GetComponent(typeof(BoxCollider));

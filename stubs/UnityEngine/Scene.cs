@@ -206,7 +206,7 @@ namespace UnityEngine
 				else if (obj is Component && !(obj is Transform))
 				{
 					((Component)obj).gameObject.components.Remove((Component)obj);
-					obj.destroyed = true;
+					Gone((Component)obj);
 				}
 			}
 			destroyQueue.Clear();
@@ -217,9 +217,17 @@ namespace UnityEngine
 			foreach (Transform child in go.transform)
 				MarkDestroyed(child.gameObject);
 			foreach (Component c in go.components)
-				c.destroyed = true;
+				Gone(c);
 			go.destroyed = true;
 			objects.Remove(go);
+		}
+
+		/// <summary>A component goes: OnDestroy, if it woke, then it counts as destroyed.</summary>
+		private static void Gone(Component c)
+		{
+			if (c.awoken && !c.destroyed)
+				Send(c, "OnDestroy");
+			c.destroyed = true;
 		}
 
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
