@@ -42,7 +42,7 @@ public class PowerupBomb : MonoBehaviour
   {
     var ray = new Ray();
     var hit = new RaycastHit();
-    if (Input.GetMouseButtonDown(0))
+    if (clock.TimerActive && Input.GetMouseButtonDown(0))
     {
       ray = Camera.main.ScreenPointToRay(Input.mousePosition);
       if (Physics.Raycast(ray, out hit) && hit.transform == transform)

@@ -25,6 +25,16 @@ public class BombTests
 	}
 
 	[Fact]
+	public void WithNoCoverTheIconStillWaitsForTheClock()
+	{
+		Play.Level("Uncovered", () => Play.Manager.startMenu.transform.FindChild("Cover").gameObject.SetActive(false));
+		Host.Press(5, 2);
+		Host.Release();
+		Host.Frames(1);
+		Assert.False(Play.Clock.TimerActive);
+	}
+
+	[Fact]
 	public void TheSuccessDialogCoversTheIcon()
 	{
 		Play.Fresh(Scenes.Level);
