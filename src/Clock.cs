@@ -394,7 +394,7 @@ public class Clock : MonoBehaviour
 		bool growing = false;
 		// First vibration comes after LOW_TIME minus VIBRATE_TIME seconds, then once per second.
 		float timer = LOW_TIME - VIBRATE_TIME;
-		// Stops pulsing for good when paused, since the alert flag is never cleared.
+		// Stops pulsing when paused; clearing the flag lets the next tick after resuming restart it.
 		while (seconds >= 0 && TimerActive)
 		{
 			if (growing)
@@ -439,6 +439,7 @@ public class Clock : MonoBehaviour
 			}
 			yield return null;
 		}
+		lowTimeAlert = false;
 	}
 
 	private void TimeHasRunOut()

@@ -86,7 +86,7 @@ public class GridHighlight : MonoBehaviour
       yield return null;
     }
     pos = transform.localPosition;
-    pos.z = -Z_RANGE;
+    pos.z = Z_RANGE;
     transform.localPosition = pos;
   }
 }

@@ -30,9 +30,8 @@ public class Scroll : MonoBehaviour
   {
     transform.position = start;
     yield return new WaitForSeconds(delay);
-    // The loop tests world position against stop but moves local position, so stop is a local
-    // target that only ends the loop when the two spaces match.
-    while (transform.position != stop)
+    // Stop is a local target: the loop moves and tests local position.
+    while (transform.localPosition != stop)
     {
       transform.localPosition = Vector3.Lerp(transform.localPosition, stop, speed * Time.deltaTime);
       yield return null;

@@ -243,6 +243,6 @@ public class Shredder : MonoBehaviour {
 		tempScale2.y = minRetract;
 		blades.localScale = tempScale2;
 
-		blades.rotation.eulerAngles.Set(0, 0, 0);
+		blades.rotation = Quaternion.identity;
 	}
 }
