@@ -1,5 +1,4 @@
 using System;
-using System;
 using UnityEngine;
 
 [Serializable]
@@ -19,14 +18,11 @@ public class FPSCounter : MonoBehaviour
 		count = count + 1;
 		// Resets when accumulated time exceeds interval; with interval 0.5, shown count is frames
 		// per half second.
-		if (!(timer <= interval))
+		if (timer > interval)
 		{
 			textMesh.text = count.ToString();
 			timer = 0;
 			count = 0;
 		}
-	}
-	public virtual void Main()
-	{
 	}
 }

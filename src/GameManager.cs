@@ -1156,9 +1156,4 @@ public class GameManager : MonoBehaviour
 			if(completed == total) StartCoroutine(LevelCompleted());
 		}
 	}
-
-	public virtual void Main ()
-	{
-
-	}
 }

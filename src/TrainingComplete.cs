@@ -1,5 +1,4 @@
 using System;
-using System;
 using UnityEngine;
 
 [Serializable]
@@ -7,22 +6,19 @@ public class TrainingComplete : MonoBehaviour
 {
 	public virtual void Update()
 	{
-		Ray ray = default(Ray);
-		RaycastHit hitInfo = default(RaycastHit);
+		Ray ray = new Ray();
+		RaycastHit hitInfo = new RaycastHit();
 		if (Input.GetMouseButtonDown(0))
 		{
 			ray = Camera.main.ScreenPointToRay(Input.mousePosition);
 			// Only a click whose ray hits this object's own transform counts.
-			if (Physics.Raycast(ray, out hitInfo) && ((UnityEngine.Object)hitInfo.transform) == ((UnityEngine.Object)transform))
+			if (Physics.Raycast(ray, out hitInfo) && hitInfo.transform == transform)
 			{
 				// The key embeds the loaded scene name, so each level records its own completion
 				// state.
-				PlayerPrefs.SetString(("Game/" + Application.loadedLevelName) + "/State", "Complete");
+				PlayerPrefs.SetString("Game/" + Application.loadedLevelName + "/State", "Complete");
 				Application.LoadLevel("MissionMap");
 			}
 		}
-	}
-	public virtual void Main()
-	{
 	}
 }
