@@ -12,12 +12,10 @@ public class HideAndSeek : MonoBehaviour
   /// </summary>
   public virtual IEnumerator Start()
   {
-    var go = (GameObject)null;
-    var clock = (Clock)null;
-    go = GameObject.Find("Clock");
+    var go = GameObject.Find("Clock");
     if (go != null)
     {
-      clock = (Clock)go.GetComponent(typeof(Clock));
+      var clock = (Clock)go.GetComponent(typeof(Clock));
       // With no Clock object in the scene this wait is skipped and cycling starts after the fixed
       // two seconds.
       while (!clock.TimerActive)

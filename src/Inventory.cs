@@ -25,9 +25,7 @@ public class Inventory : MonoBehaviour
   
   public virtual void Start()
   {
-    var sprite = (tk2dSprite)null;
-    var clone = (GameObject)null;
-    sprite = (tk2dSprite)GetComponent(typeof(tk2dSprite));
+    var sprite = (tk2dSprite)GetComponent(typeof(tk2dSprite));
     if (sprite != null)
     {
       name = sprite.CurrentSprite.name;
@@ -36,7 +34,7 @@ public class Inventory : MonoBehaviour
     // or 1 makes no clones.
     for (var counter = 0; counter < count - 1; ++counter)
     {
-      clone = (GameObject)Instantiate(gameObject, transform.position, transform.rotation);
+      var clone = (GameObject)Instantiate(gameObject, transform.position, transform.rotation);
       clone.transform.parent = transform.parent;
       var clonePos = clone.transform.position;
       // Each clone sits 0.05 further along z than the one before, so the stack draws in a fixed
@@ -56,14 +54,11 @@ public class Inventory : MonoBehaviour
   
   void ReduceColliderSize(GameObject go)
   {
-    var col = (UnityEngine.BoxCollider)null;
-    col = (UnityEngine.BoxCollider)go.GetComponent(typeof(UnityEngine.BoxCollider));
+    var col = (BoxCollider)go.GetComponent(typeof(BoxCollider));
     var size = col.size;
     // The collider size comes from this object's renderer, and each side is made 0.25 smaller than
     // the drawn size.
     size.x = renderer.bounds.size.x - 0.25f;
-    col.size = size;
-    size = col.size;
     size.y = renderer.bounds.size.y - 0.25f;
     col.size = size;
   }
@@ -73,8 +68,7 @@ public class Inventory : MonoBehaviour
   /// </summary>
   void SetPosition(GameObject go)
   {
-    var inventory = (Inventory)null;
-    inventory = (Inventory)go.GetComponent(typeof(Inventory));
+    var inventory = (Inventory)go.GetComponent(typeof(Inventory));
     inventory.position.x = go.transform.position.x;
     inventory.position.y = go.transform.position.y;
     inventory.position.z = go.transform.position.z;

@@ -6,14 +6,11 @@ public class LevelName : MonoBehaviour
 {
   public virtual void Start()
   {
-    var levelNameSplit = (string[])null;
-    var chapter = 0;
-    var level = 0;
     // The scene name must hold at least three dot-separated parts with whole numbers in the second
     // and third; for example "x.2.5" shows "Chapter 2 Level 5".
-    levelNameSplit = Application.loadedLevelName.Split('.');
-    chapter = int.Parse(levelNameSplit[1]);
-    level = int.Parse(levelNameSplit[2]);
+    var levelNameSplit = Application.loadedLevelName.Split('.');
+    var chapter = int.Parse(levelNameSplit[1]);
+    var level = int.Parse(levelNameSplit[2]);
     ((tk2dTextMesh)GetComponent(typeof(tk2dTextMesh))).text = "Chapter " + chapter + " Level " + level;
   }
 }

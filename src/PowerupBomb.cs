@@ -92,10 +92,9 @@ public class PowerupBomb : MonoBehaviour
   
   void DestroyBlock()
   {
-    var block = (Transform)null;
     // Blocks in the Design area are tried first; only if none lies under the bomb is the PlayField
     // tried.
-    block = GetBlockInArea("Design");
+    var block = GetBlockInArea("Design");
     if (block != null)
     {
       RemoveBlockFromInventory(block);
@@ -115,12 +114,9 @@ public class PowerupBomb : MonoBehaviour
   
   Transform GetBlockInArea(string name)
   {
-    var area = (Transform)null;
-    var block = (Transform)null;
-    area = GameObject.Find(name).transform;
-    foreach (Transform block_ in area)
+    var area = GameObject.Find(name).transform;
+    foreach (Transform block in area)
     {
-      block = block_;
       // The bomb centre must lie strictly inside the block's bounds, measured from the block's
       // position as its lower-left corner.
       if (block.position.x < transform.position.x && block.position.y < transform.position.y && block.position.x + block.renderer.bounds.size.x > transform.position.x && block.position.y + block.renderer.bounds.size.y > transform.position.y)
@@ -153,13 +149,10 @@ public class PowerupBomb : MonoBehaviour
   
   void RemoveBlockFromInventory(Transform block)
   {
-    var inventory = (Transform)null;
-    var inventoryBlock = (Transform)null;
-    inventory = GameObject.Find("Inventory").transform;
+    var inventory = GameObject.Find("Inventory").transform;
     // Only the first inventory piece with the same name is removed, and Total drops by one.
-    foreach (Transform inventoryBlock_ in inventory)
+    foreach (Transform inventoryBlock in inventory)
     {
-      inventoryBlock = inventoryBlock_;
       if (inventoryBlock.name == block.name)
       {
         Destroy(inventoryBlock.gameObject);

@@ -22,13 +22,11 @@ public class ReadyFrame : MonoBehaviour
   
   public virtual void Update()
   {
-    var sum1 = 0f;
-    var sum2 = 0f;
     // Linear blend: at timer 1 of 2 the x is halfway, which is 0 when endX is -startX.
-    sum1 = startX * timer / totalTime;
-    sum2 = endX * (totalTime - timer) / totalTime;
+    var startShare = startX * timer / totalTime;
+    var endShare = endX * (totalTime - timer) / totalTime;
     var pos = transform.localPosition;
-    pos.x = sum1 + sum2;
+    pos.x = startShare + endShare;
     transform.localPosition = pos;
     timer -= Time.deltaTime;
     if (timer < 0)

@@ -8,16 +8,16 @@ public class TestOpenLevel : MonoBehaviour {
     public string[] level;
 
 	public void Start () {
-        int tmp;
+        int star;
         for(int i=0; i < level.Length; i++){
             PlayerPrefs.SetString("Game/" + level[i] + "/State", "Open");
             // Range with int bounds excludes 3, so each of the three branches is reachable.
-            tmp = Random.Range(0, 3);
-            if (tmp == 0)
+            star = Random.Range(0, 3);
+            if (star == 0)
                 PlayerPrefs.SetString("Game/" + level[i] + "/Star", "Gold");
-            else if (tmp == 1)
+            else if (star == 1)
                 PlayerPrefs.SetString("Game/" + level[i] + "/Star", "Silver");
-            else if (tmp == 2)
+            else if (star == 2)
                 PlayerPrefs.SetString("Game/" + level[i] + "/Star", "Bronze");
             
         }
