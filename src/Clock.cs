@@ -129,42 +129,36 @@ public class Clock : MonoBehaviour
 		goldFlag.transform.Rotate(0, 0, -goldTime * 6 - 3);
 		// Bronze is pushed 1 back and silver 0.5 back so overlapping flags layer with gold in
 		// front.
-		float z = bronzeFlag.transform.position.z + 1f;
 		Vector3 position = bronzeFlag.transform.position;
-		position.z = z;
+		position.z += 1f;
 		bronzeFlag.transform.position = position;
-		float silverZ = silverFlag.transform.position.z + 0.5f;
-		Vector3 position2 = silverFlag.transform.position;
-		position2.z = silverZ;
-		silverFlag.transform.position = position2;
+		position = silverFlag.transform.position;
+		position.z += 0.5f;
+		silverFlag.transform.position = position;
 	}
 
 	private void CreateSlices()
 	{
 		minuteSlices = new GameObject[MAX_MINUTES];
-		int i = 0;
-		for (; i < MAX_MINUTES; i++)
+		for (int i = 0; i < MAX_MINUTES; i++)
 		{
 			minuteSlices[i] = (GameObject)Instantiate(minutesPrefab, transform.position, Quaternion.identity);
 			minuteSlices[i].transform.parent = transform;
-			minuteSlices[i].transform.Rotate(0, 0, 0 - i * 45);
+			minuteSlices[i].transform.Rotate(0, 0, -i * 45);
 			// Each slice gets a slightly different depth so overlapping slices never z-fight.
-			float z = minuteSlices[i].transform.position.z - (0.8f + 0.01f * (float)i);
 			Vector3 position = minuteSlices[i].transform.position;
-			position.z = z;
+			position.z -= 0.8f + 0.01f * i;
 			minuteSlices[i].transform.position = position;
 		}
 		secondSlices = new GameObject[MAX_SECONDS];
-		i = 0;
-		for (; i < MAX_SECONDS; i++)
+		for (int i = 0; i < MAX_SECONDS; i++)
 		{
 			secondSlices[i] = (GameObject)Instantiate(secondsPrefab, transform.position, Quaternion.identity);
 			secondSlices[i].transform.parent = transform;
-			secondSlices[i].transform.Rotate(0, 0, 0 - i * 6);
-			float z2 = secondSlices[i].transform.position.z - (0.1f + 0.01f * (float)i);
-			Vector3 position2 = secondSlices[i].transform.position;
-			position2.z = z2;
-			secondSlices[i].transform.position = position2;
+			secondSlices[i].transform.Rotate(0, 0, -i * 6);
+			Vector3 position = secondSlices[i].transform.position;
+			position.z -= 0.1f + 0.01f * i;
+			secondSlices[i].transform.position = position;
 		}
 	}
 
@@ -174,28 +168,21 @@ public class Clock : MonoBehaviour
 	/// </summary>
 	private void ResetSlices()
 	{
-		int i = 0;
-		int minutes = 0;
-		int remainder = 0;
-		minutes = seconds / 60;
-		remainder = seconds % 60;
-		i = 0;
-		for (; i < minutes; i++)
+		int minutes = seconds / MAX_SECONDS;
+		int remainder = seconds % MAX_SECONDS;
+		for (int i = 0; i < minutes; i++)
 		{
 			minuteSlices[i].SetActive(true);
 		}
-		i = minutes;
-		for (; i < MAX_MINUTES; i++)
+		for (int i = minutes; i < MAX_MINUTES; i++)
 		{
 			minuteSlices[i].SetActive(false);
 		}
-		i = 0;
-		for (; i < remainder; i++)
+		for (int i = 0; i < remainder; i++)
 		{
 			secondSlices[i].SetActive(true);
 		}
-		i = remainder;
-		for (; i < MAX_SECONDS; i++)
+		for (int i = remainder; i < MAX_SECONDS; i++)
 		{
 			secondSlices[i].SetActive(false);
 		}
@@ -232,14 +219,10 @@ public class Clock : MonoBehaviour
 			flag.name = "GONE";
 			while (flag.transform.localScale.x < 1.2f)
 			{
-				float x = flag.transform.localScale.x + Time.deltaTime;
 				Vector3 localScale = flag.transform.localScale;
-				localScale.x = x;
+				localScale.x += Time.deltaTime;
+				localScale.y += Time.deltaTime;
 				flag.transform.localScale = localScale;
-				float y = flag.transform.localScale.y + Time.deltaTime;
-				Vector3 localScale2 = flag.transform.localScale;
-				localScale2.y = y;
-				flag.transform.localScale = localScale2;
 				yield return null;
 			}
 			flag.SetActive(false);
@@ -251,8 +234,7 @@ public class Clock : MonoBehaviour
 	/// </summary>
 	private IEnumerator CountDown()
 	{
-		float count = 0f;
-		count = 1f;
+		float count = 1f;
 		while (seconds >= 0)
 		{
 			ResetSlices();
@@ -273,7 +255,7 @@ public class Clock : MonoBehaviour
 			}
 			count += 1f;
 			seconds--;
-			if (seconds < 60)
+			if (seconds < MAX_SECONDS)
 			{
 				SetLowTimeIndicator();
 			}
@@ -305,14 +287,10 @@ public class Clock : MonoBehaviour
 			{
 				while (clockPaused.localScale.x > 0.9f && clockPaused.gameObject.activeSelf)
 				{
-					float x = clockPaused.localScale.x - Time.deltaTime * scaleStep;
 					Vector3 localScale = clockPaused.localScale;
-					localScale.x = x;
+					localScale.x -= Time.deltaTime * scaleStep;
+					localScale.y -= Time.deltaTime * scaleStep;
 					clockPaused.localScale = localScale;
-					float y = clockPaused.localScale.y - Time.deltaTime * scaleStep;
-					Vector3 localScale2 = clockPaused.localScale;
-					localScale2.y = y;
-					clockPaused.localScale = localScale2;
 					yield return null;
 				}
 				clockPaused.localScale = new Vector3(0.881f, 0.881f, clockPaused.localScale.z);
@@ -323,14 +301,10 @@ public class Clock : MonoBehaviour
 			{
 				while (clockPaused.localScale.x < 1.1f && clockPaused.gameObject.activeSelf)
 				{
-					float x2 = clockPaused.localScale.x + Time.deltaTime * scaleStep;
-					Vector3 localScale3 = clockPaused.localScale;
-					localScale3.x = x2;
-					clockPaused.localScale = localScale3;
-					float y2 = clockPaused.localScale.y + Time.deltaTime * scaleStep;
-					Vector3 localScale4 = clockPaused.localScale;
-					localScale4.y = y2;
-					clockPaused.localScale = localScale4;
+					Vector3 localScale = clockPaused.localScale;
+					localScale.x += Time.deltaTime * scaleStep;
+					localScale.y += Time.deltaTime * scaleStep;
+					clockPaused.localScale = localScale;
 					yield return null;
 				}
 				clockPaused.localScale = new Vector3(1.121f, 1.121f, clockPaused.localScale.z);
@@ -352,12 +326,10 @@ public class Clock : MonoBehaviour
 
 	private void SetLowTimeIndicator()
 	{
-		int i = 0;
-		if (seconds < 60)
+		if (seconds < MAX_SECONDS)
 		{
-			i = 0;
 			// Inclusive bound colours LOW_TIME + 1 slices, indexes 0 to 6.
-			for (; i <= LOW_TIME; i++)
+			for (int i = 0; i <= LOW_TIME; i++)
 			{
 				((tk2dSprite)secondSlices[i].GetComponent(typeof(tk2dSprite)))
 					.SetSprite("second_slice_red");
@@ -371,17 +343,12 @@ public class Clock : MonoBehaviour
 	/// </summary>
 	private void SetExtraTimeIndicator()
 	{
-		int i = 0;
-		int extra = 0;
-		int start = 0;
-		int end = 0;
 		if (seconds > initSeconds)
 		{
-			extra = seconds - initSeconds;
-			end = seconds % 60;
-			start = Mathf.Clamp(end - extra, 0, 60);
-			i = start;
-			for (; i <= end; i++)
+			int extra = seconds - initSeconds;
+			int end = seconds % MAX_SECONDS;
+			int start = Mathf.Clamp(end - extra, 0, MAX_SECONDS);
+			for (int i = start; i <= end; i++)
 			{
 				((tk2dSprite)secondSlices[i].GetComponent(typeof(tk2dSprite)))
 					.SetSprite("second_slice_blue");
@@ -399,40 +366,32 @@ public class Clock : MonoBehaviour
 		{
 			if (growing)
 			{
-				if (!(transform.localScale.x >= 1.1f))
+				if (transform.localScale.x < 1.1f)
 				{
 					// Pulse speed rises as time runs out: 0 at LOW_TIME, full at zero.
-					float x = transform.localScale.x + Time.deltaTime * (float)(LOW_TIME - seconds) / (float)LOW_TIME;
 					Vector3 localScale = transform.localScale;
-					localScale.x = x;
+					localScale.x += Time.deltaTime * (LOW_TIME - seconds) / LOW_TIME;
+					localScale.y += Time.deltaTime * (LOW_TIME - seconds) / LOW_TIME;
 					transform.localScale = localScale;
-					float y = transform.localScale.y + Time.deltaTime * (float)(LOW_TIME - seconds) / (float)LOW_TIME;
-					Vector3 localScale2 = transform.localScale;
-					localScale2.y = y;
-					transform.localScale = localScale2;
 				}
 				else
 				{
 					growing = false;
 				}
 			}
-			else if (!(transform.localScale.x <= 0.9f))
+			else if (transform.localScale.x > 0.9f)
 			{
-				float x2 = transform.localScale.x - Time.deltaTime * (float)(LOW_TIME - seconds) / (float)LOW_TIME;
-				Vector3 localScale3 = transform.localScale;
-				localScale3.x = x2;
-				transform.localScale = localScale3;
-				float y2 = transform.localScale.y - Time.deltaTime * (float)(LOW_TIME - seconds) / (float)LOW_TIME;
-				Vector3 localScale4 = transform.localScale;
-				localScale4.y = y2;
-				transform.localScale = localScale4;
+				Vector3 localScale = transform.localScale;
+				localScale.x -= Time.deltaTime * (LOW_TIME - seconds) / LOW_TIME;
+				localScale.y -= Time.deltaTime * (LOW_TIME - seconds) / LOW_TIME;
+				transform.localScale = localScale;
 			}
 			else
 			{
 				growing = true;
 			}
 			timer -= Time.deltaTime;
-			if (!(timer >= 0f))
+			if (timer < 0f)
 			{
 				Handheld.Vibrate();
 				timer = 1f;
