@@ -36,21 +36,18 @@ public class ConvertToPlan : MonoBehaviour
 				// Child is named after its sprite so later lookups can match by name.
 				child.name = sprite.CurrentSprite.name;
 				UnityRuntimeServices.Update(enumerator, child);
-				float z = 0f;
 				Vector3 localPosition = child.localPosition;
-				localPosition.z = z;
+				localPosition.z = 0f;
 				child.localPosition = localPosition;
 				UnityRuntimeServices.Update(enumerator, child);
 				// Positions are rounded to whole units so blocks land on integer grid cells.
-				int roundedX = Mathf.RoundToInt(child.position.x);
 				Vector3 position = child.position;
-				position.x = roundedX;
+				position.x = Mathf.RoundToInt(child.position.x);
 				child.position = position;
 				UnityRuntimeServices.Update(enumerator, child);
-				int roundedY = Mathf.RoundToInt(child.position.y);
-				Vector3 position2 = child.position;
-				position2.y = roundedY;
-				child.position = position2;
+				position = child.position;
+				position.y = Mathf.RoundToInt(child.position.y);
+				child.position = position;
 				UnityRuntimeServices.Update(enumerator, child);
 				// No game manager means this is a preview, so the inventory is left untouched.
 				if (gameManager != null)
@@ -86,7 +83,7 @@ public class ConvertToPlan : MonoBehaviour
 			child = (Transform)current;
 			sprite = (tk2dSprite)child.GetComponent(typeof(tk2dSprite));
 			UnityRuntimeServices.Update(enumerator, child);
-			if (!(sprite != null) || !(sprite.CurrentSprite.name == spriteName))
+			if (sprite == null || sprite.CurrentSprite.name != spriteName)
 			{
 				continue;
 			}
@@ -113,8 +110,8 @@ public class ConvertToPlan : MonoBehaviour
 			UnityRuntimeServices.Update(enumerator, child);
 		}
 		// Removing the inventory and collider leaves only the visible sprite.
-		Destroy((Inventory)block.GetComponent(typeof(Inventory)));
-		Destroy((BoxCollider)block.GetComponent(typeof(BoxCollider)));
+		Destroy(block.GetComponent(typeof(Inventory)));
+		Destroy(block.GetComponent(typeof(BoxCollider)));
 	}
 
 	public virtual void ChangeToPlan()

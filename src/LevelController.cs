@@ -26,8 +26,7 @@ public class LevelController : MonoBehaviour {
     private bool openingLevel = false, touched;
 
     public void Awake(){
-        Transform t = null;
-        t = transform.FindChild("Number");
+        Transform t = transform.FindChild("Number");
         if(t != null)
             number = (tk2dTextMesh)t.GetComponent(typeof(tk2dTextMesh));
 
@@ -91,10 +90,7 @@ public class LevelController : MonoBehaviour {
     }
 
     private bool Opening() {
-        string v;
-        v = PlayerPrefs.GetString(keyLevelState);
-
-        return (v == "Opening")?true:false;
+        return PlayerPrefs.GetString(keyLevelState) == "Opening";
     }
 
     public Boolean Open() {
@@ -164,16 +160,14 @@ public class LevelController : MonoBehaviour {
     }
 
     private void SetStar() {
-        Transform c;
         string v;
         // The saved star string is used directly as the sprite name for every child named "Star".
         if (PlayerPrefs.HasKey(keyLevelStar)) {
             v = PlayerPrefs.GetString(keyLevelStar);
-            foreach(Transform i in transform) {
-                c = (Transform)i;
-                if (c.name == "Star"){
-                    c.gameObject.SetActive(true);
-                    ((tk2dSprite)c.GetComponent(typeof(tk2dSprite)))
+            foreach(Transform child in transform) {
+                if (child.name == "Star"){
+                    child.gameObject.SetActive(true);
+                    ((tk2dSprite)child.GetComponent(typeof(tk2dSprite)))
                         .SetSprite(v);
                 }
             }
@@ -181,12 +175,10 @@ public class LevelController : MonoBehaviour {
     }
 
     private IEnumerator MoveCamIntoPosition(){
-        Transform camTransform = null;
-        float targetX = 0f;
-        camTransform = Camera.main.transform;
+        Transform camTransform = Camera.main.transform;
         // Target puts the tile's right edge 29 units right of the camera centre, e.g. tile at x=40
         // with width 4 gives 13.
-        targetX = transform.position.x
+        float targetX = transform.position.x
                 + (renderer.bounds.size.x / 2f)
                 - 29f;
 
@@ -258,15 +250,15 @@ public class LevelController : MonoBehaviour {
     }
 
     private static Color newColor(int r, int g, int b, int a) {
-        return new Color((float)r/255f, (float)g/255f,
-                (float)b/255f, (float)a/255f);
+        return new Color(r/255f, g/255f,
+                b/255f, a/255f);
     }
 
     private bool NewStar(){
         // Stored as an int flag; only the value 1 counts as a pending new star.
-        bool v = PlayerPrefs.HasKey("Game/NewStar");
+        bool v = PlayerPrefs.HasKey(keyLevelNewStar);
         if (v) {
-            v = PlayerPrefs.GetInt("Game/NewStar")==1?true:false;
+            v = PlayerPrefs.GetInt(keyLevelNewStar)==1;
         }
         return v;
     }
@@ -274,7 +266,7 @@ public class LevelController : MonoBehaviour {
     private bool IsLastLevelPlayed(){
         bool v = PlayerPrefs.HasKey("Game/LastLevelPlayed");
         if (v) {
-            v = PlayerPrefs.GetString("Game/LastLevelPlayed") == this.name?true:false;
+            v = PlayerPrefs.GetString("Game/LastLevelPlayed") == this.name;
         }
         return v;
     }
@@ -284,7 +276,7 @@ public class LevelController : MonoBehaviour {
         Transform star = null;
         // Cleared right away so the award plays only once, even if the scene reloads
         // mid-animation.
-        PlayerPrefs.SetInt("Game/NewStar", 0);
+        PlayerPrefs.SetInt(keyLevelNewStar, 0);
 
         // Shrinks from scale 10 to 1 in about 0.75 seconds, about 13.3 units per second.
         speed = size / duration;
