@@ -116,26 +116,24 @@ public class BlockManager : MonoBehaviour
     
     private Vector3 GetTouchPosition(int touchId)
     {
-        Vector3 rv = new Vector3();
-        
-        rv = Vector3.zero;
+        Vector3 position = Vector3.zero;
         if (touchId != -1)
         {
             for (int i = 0, count = Input.touches.Length; i < count; i++)
             {
                 if (Input.touches[i].fingerId == touchId)
                 {
-                    rv.x = Input.touches[i].position.x;
-                    rv.y = Input.touches[i].position.y;
+                    position.x = Input.touches[i].position.x;
+                    position.y = Input.touches[i].position.y;
                 }
             }
         }else
         {
-            rv.x = Input.mousePosition.x;
-            rv.y = Input.mousePosition.y;
+            position.x = Input.mousePosition.x;
+            position.y = Input.mousePosition.y;
         }
         
-        return rv;         
+        return position;
     }
     
     private void StoreBounds()
@@ -387,17 +385,14 @@ public class BlockManager : MonoBehaviour
     
     private bool InInventory()
     {
-        Vector3 pos = new Vector3();
-        pos = target.position;
-		return pos.x < INVENTORY_WIDTH;
+		return target.position.x < INVENTORY_WIDTH;
     }
     
     private IEnumerator MoveToInitPosition()
     {
-        Vector3 initPos = new Vector3();
         // The return target comes from the block's Inventory component, not from where the drag
         // began.
-        initPos = ((Inventory) target.GetComponent(typeof(Inventory))).position;
+        Vector3 initPos = ((Inventory) target.GetComponent(typeof(Inventory))).position;
         // Lerp alone never quite arrives, so it stops within 0.05 units and then snaps.
         while (Vector3.Distance(target.position, initPos) > 0.05f)
         {
@@ -411,21 +406,17 @@ public class BlockManager : MonoBehaviour
     
     private bool BlockScored()
     {
-        Transform parent = null;
-        Transform score = null;
+        Transform parent = GameObject.Find("Design").transform;
         
-        parent = GameObject.Find("Design").transform;
-        
-        foreach (Transform child in parent)
+        foreach (Transform cell in parent)
         {
-            score = child;
 			// Exact float equality works because drag positions are always rounded to whole units.
-			if (target.position.x == score.position.x)
+			if (target.position.x == cell.position.x)
 			{
-			    if (target.position.y == score.position.y && score.name == target.name)
+			    if (target.position.y == cell.position.y && cell.name == target.name)
 			    {
 			       // The matched design cell is hidden so it cannot be scored a second time.
-			       score.gameObject.SetActive(false);
+			       cell.gameObject.SetActive(false);
 			       return true;
 			    }
 			}

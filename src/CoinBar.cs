@@ -72,8 +72,7 @@ public class CoinBar : MonoBehaviour
     
     private IEnumerator ShowNoCoins()
     {
-        GameObject noCoins = null;
-        noCoins = GameObject.Find("NotEnoughCoins");
+        GameObject noCoins = GameObject.Find("NotEnoughCoins");
         // Four cycles of 0.5 s in front (z -5) and 0.5 s behind (z 100) give about four seconds of
         // blinking.
         for (int i = 0; i < 4; i++)

@@ -89,7 +89,6 @@ public class GameManager : MonoBehaviour
 	void DoStartMenuInits()
 	{
 		Transform design;
-		Transform background;
 		
 		startMenu.SetActive(true);
 		
@@ -271,7 +270,7 @@ public class GameManager : MonoBehaviour
 		atEnd = powerupMenu.localPosition.x > maxPos - 2;
 		toRight = newPos > initPos;
 		
-		if(atBegin || (!atEnd && toRight == true))
+		if(atBegin || (!atEnd && toRight))
 		{
 			while(powerupMenu.localPosition.x < maxPos)
 			{
@@ -313,8 +312,7 @@ public class GameManager : MonoBehaviour
 	
 	IEnumerator ShowPowerupConfirm(string powerup)
 	{
-		Transform purchaseConfirm = null;
-		purchaseConfirm = GameObject.Find("PurchaseConfirm").transform;
+		Transform purchaseConfirm = GameObject.Find("PurchaseConfirm").transform;
 
 		// The chosen powerup is remembered until the "Yes" press that calls PurchasePowerup.
 		powerupSelected = powerup;
@@ -331,8 +329,7 @@ public class GameManager : MonoBehaviour
 	
 	IEnumerator PurchasePowerup()
 	{
-		CoinBar coinBar = null;
-		coinBar = GameObject.Find("CoinBar").GetComponent(typeof(CoinBar)) as CoinBar;
+		CoinBar coinBar = GameObject.Find("CoinBar").GetComponent(typeof(CoinBar)) as CoinBar;
 		
 		if(powerupSelected == "Time")
 		{
@@ -377,8 +374,7 @@ public class GameManager : MonoBehaviour
 	
 	IEnumerator HidePowerupConfirm()
 	{
-		Transform purchaseConfirm = null;
-		purchaseConfirm = GameObject.Find("PurchaseConfirm").transform;
+		Transform purchaseConfirm = GameObject.Find("PurchaseConfirm").transform;
 		
 		while(purchaseConfirm.localScale.y > 0)
 		{
@@ -452,7 +448,7 @@ public class GameManager : MonoBehaviour
 		//===================================
 		//  CLOCK COLLIDER DISABLE
 		//===================================
-		Destroy(clock.GetComponent(typeof(BoxCollider)) as BoxCollider);
+		Destroy(clock.GetComponent(typeof(BoxCollider)));
 		// InitSeconds - Seconds is the time used. For example, 60 initial seconds with 18 left
 		// logs 42.
 		Debug.Log("Completed in " + (clock.InitSeconds - clock.Seconds).ToString() + " seconds");
@@ -774,8 +770,7 @@ public class GameManager : MonoBehaviour
 	//===================================
 	IEnumerator ShowContinueButton()
 	{
-		Transform button = null;
-		button = GameObject.Find("ContinueButton").transform;
+		Transform button = GameObject.Find("ContinueButton").transform;
 		
 		while(button.localScale.x < 1.0f)
 		{
@@ -794,7 +789,7 @@ public class GameManager : MonoBehaviour
 		string key;
 		string newStarKey;
 		
-		string hasReward = null;
+		string savedStar = null;
 		
 		Transform reward;
 		
@@ -802,7 +797,7 @@ public class GameManager : MonoBehaviour
 		newStarKey = "Game/NewStar";
 		
 		if(PlayerPrefs.HasKey(key))
-			hasReward = PlayerPrefs.GetString(key);	
+			savedStar = PlayerPrefs.GetString(key);	
 			
 		//===================================
 		//  GOLD
@@ -812,7 +807,7 @@ public class GameManager : MonoBehaviour
 			//===================================
 			//  CHECK IF ALREADY HAVE STAR
 			//===================================
-			if(hasReward != "Gold")
+			if(savedStar != "Gold")
 			{
 				//===================================
 				//  NEW STAR
@@ -849,7 +844,7 @@ public class GameManager : MonoBehaviour
 			//===================================
 			//  CHECK IF ALREADY HAVE STAR
 			//===================================
-			if(hasReward != "Gold" && hasReward != "Silver")
+			if(savedStar != "Gold" && savedStar != "Silver")
 			{
 				//===================================
 				//  NEW STAR
@@ -881,7 +876,7 @@ public class GameManager : MonoBehaviour
 			//===================================
 			//  CHECK IF ALREADY HAVE STAR
 			//===================================
-			if(hasReward != "Gold" && hasReward != "Silver" && hasReward != "Bronze")
+			if(savedStar != "Gold" && savedStar != "Silver" && savedStar != "Bronze")
 			{
 				//===================================
 				//  NEW STAR
