@@ -26,9 +26,8 @@ public class InputController : MonoBehaviour {
 	/// </summary>
 	public void Start () {
 		if(PlayerPrefs.HasKey(camPosKey)) {
-			float tempCamPos = PlayerPrefs.GetFloat(camPosKey);
 			var tempPosition = Camera.main.transform.position;
-			tempPosition.x = tempCamPos;
+			tempPosition.x = PlayerPrefs.GetFloat(camPosKey);
 			Camera.main.transform.position = tempPosition;
 		}
 	}
@@ -119,8 +118,7 @@ public class InputController : MonoBehaviour {
 	}
 
 	IEnumerator UnsealLevel (Transform level) {
-		LevelController levelController;
-		levelController = (LevelController)level.GetComponent(typeof(LevelController));
+		LevelController levelController = (LevelController)level.GetComponent(typeof(LevelController));
 		
 		float unlockTime = 2.0f;
 		// The whole seal drains in about 2 seconds, at one 10-coin step per timePerGold, so the
@@ -172,16 +170,16 @@ public class InputController : MonoBehaviour {
 	}
 	
 	public void OnDrawGizmosSelected () {
-		Vector3 sizeRight = new Vector3(0, 0, 0);
-		Vector3 sizeLeft = new Vector3(0, 0, 0);
+		Vector3 bottom = new Vector3(0, 0, 0);
+		Vector3 top = new Vector3(0, 0, 0);
 		// Draws a line 32 units tall at maxCameraX + 32; nothing is drawn when the camera is
 		// unbounded.
 		if(maxCameraX!=Mathf.Infinity) {
 			Gizmos.color = Color.white;
-			sizeRight.x = maxCameraX+32;
-			sizeLeft.x = maxCameraX+32;
-			sizeLeft.y = 32;
-			Gizmos.DrawLine(sizeRight, sizeLeft);
+			bottom.x = maxCameraX+32;
+			top.x = maxCameraX+32;
+			top.y = 32;
+			Gizmos.DrawLine(bottom, top);
 		}
 	}
 }

@@ -63,7 +63,7 @@ public class Shredder : MonoBehaviour {
 		bladeSpring = 1;
 		minRetract = .2f;
 		
-		blades = (Transform)transform.FindChild("Blades");
+		blades = transform.FindChild("Blades");
 		pinSprite = (tk2dSprite)(transform.FindChild("Pin").GetComponent(typeof(tk2dSprite)));
 		bladesSprite = (tk2dSprite)(blades.GetComponent(typeof(tk2dSprite)));
 
@@ -97,13 +97,10 @@ public class Shredder : MonoBehaviour {
 	}
 
 	IEnumerator WaitForClock () {
-		GameObject go = null;
-		Clock clock = null;
-
-		go = GameObject.Find("Clock");
+		GameObject go = GameObject.Find("Clock");
 
 		if(go!=null) {
-			clock = (Clock)go.GetComponent(typeof(Clock));
+			Clock clock = (Clock)go.GetComponent(typeof(Clock));
 			// Without a Clock object there is no wait and the hazard starts at once.
 			while(!clock.TimerActive) {
 				yield return typeof(WaitForFixedUpdate);
@@ -116,8 +113,7 @@ public class Shredder : MonoBehaviour {
 	/// appearance.
 	/// </summary>
 	IEnumerator WarnPlayer () {
-		int count;
-		count = 0;
+		int count = 0;
 
 		while(count<3) {
 			yield return StartCoroutine(ShowShredder());
@@ -141,13 +137,13 @@ public class Shredder : MonoBehaviour {
 		}
 		
 		// The fade loop overshoots 1 by up to one frame's step, so alpha is pinned to exactly 1.
-		var tempColor2 = pinSprite.color;
-		tempColor2.a = 1;
-		pinSprite.color = tempColor2;
+		var color = pinSprite.color;
+		color.a = 1;
+		pinSprite.color = color;
 		
-		tempColor2 = bladesSprite.color;
-		tempColor2.a = 1;
-		bladesSprite.color = tempColor2;
+		color = bladesSprite.color;
+		color.a = 1;
+		bladesSprite.color = color;
 	}
 	
 	IEnumerator HideShredder() {
@@ -162,13 +158,13 @@ public class Shredder : MonoBehaviour {
 			yield return null;
 		}
 		
-		var tempColor2 = pinSprite.color;
-		tempColor2.a = 0;
-		pinSprite.color = tempColor2;
+		var color = pinSprite.color;
+		color.a = 0;
+		pinSprite.color = color;
 		
-		tempColor2 = bladesSprite.color;
-		tempColor2.a = 0;
-		bladesSprite.color = tempColor2;
+		color = bladesSprite.color;
+		color.a = 0;
+		bladesSprite.color = color;
 	}
 
 	IEnumerator SpinBlades (float duration) {
@@ -212,13 +208,13 @@ public class Shredder : MonoBehaviour {
 			yield return null;
 		}
 		
-		var tempScale2 = blades.localScale;
-		tempScale2.x = 1;
-		blades.localScale = tempScale2;
+		var scale = blades.localScale;
+		scale.x = 1;
+		blades.localScale = scale;
 		
-		tempScale2 = blades.localScale;
-		tempScale2.y = 1;
-		blades.localScale = tempScale2;
+		scale = blades.localScale;
+		scale.y = 1;
+		blades.localScale = scale;
 	}
 
 	IEnumerator RetractBlades () {
@@ -235,13 +231,13 @@ public class Shredder : MonoBehaviour {
 			yield return null;
 		}
 
-		var tempScale2 = blades.localScale;
-		tempScale2.x = minRetract;
-		blades.localScale = tempScale2;
+		var scale = blades.localScale;
+		scale.x = minRetract;
+		blades.localScale = scale;
 
-		tempScale2 = blades.localScale;
-		tempScale2.y = minRetract;
-		blades.localScale = tempScale2;
+		scale = blades.localScale;
+		scale.y = minRetract;
+		blades.localScale = scale;
 
 		blades.rotation = Quaternion.identity;
 	}

@@ -68,13 +68,13 @@ public class StarShine : MonoBehaviour {
 				}
 			}
 			else {
-				var tempScale2 = transform.GetChild(i).localScale;
-				tempScale2.x = transform.GetChild(i).localScale.x - speed[i] * Time.deltaTime;
-				transform.GetChild(i).localScale = tempScale2;
+				var tempScale = transform.GetChild(i).localScale;
+				tempScale.x = transform.GetChild(i).localScale.x - speed[i] * Time.deltaTime;
+				transform.GetChild(i).localScale = tempScale;
 				
-				tempScale2 = transform.GetChild(i).localScale;
-				tempScale2.y = transform.GetChild(i).localScale.y - speed[i] * Time.deltaTime;
-				transform.GetChild(i).localScale = tempScale2;
+				tempScale = transform.GetChild(i).localScale;
+				tempScale.y = transform.GetChild(i).localScale.y - speed[i] * Time.deltaTime;
+				transform.GetChild(i).localScale = tempScale;
 				
 				if(transform.GetChild(i).localScale.x <= 0) {
 					growing[i] = true;
@@ -87,25 +87,25 @@ public class StarShine : MonoBehaviour {
 
 		// At 0.005 per second the parent needs about 12 seconds to cross the 0.97 to 1.03 range.
 		if(parentGrow) {
-			var tempScale3 = transform.parent.localScale;
-			tempScale3.x = transform.parent.localScale.x + Time.deltaTime * parentGrowSpeed;
-			transform.parent.localScale = tempScale3;
+			var parentScale = transform.parent.localScale;
+			parentScale.x = transform.parent.localScale.x + Time.deltaTime * parentGrowSpeed;
+			transform.parent.localScale = parentScale;
 			
-			tempScale3 = transform.parent.localScale;
-			tempScale3.y = transform.parent.localScale.y + Time.deltaTime * parentGrowSpeed;
-			transform.parent.localScale = tempScale3;
+			parentScale = transform.parent.localScale;
+			parentScale.y = transform.parent.localScale.y + Time.deltaTime * parentGrowSpeed;
+			transform.parent.localScale = parentScale;
 			
 			if(transform.parent.localScale.x > parentGrowMax)
 				parentGrow = false;
 		}
 		else {
-			var tempScale4 = transform.parent.localScale;
-			tempScale4.x = transform.parent.localScale.x - Time.deltaTime * parentGrowSpeed;
-			transform.parent.localScale = tempScale4;
+			var parentScale = transform.parent.localScale;
+			parentScale.x = transform.parent.localScale.x - Time.deltaTime * parentGrowSpeed;
+			transform.parent.localScale = parentScale;
 			
-			tempScale4 = transform.parent.localScale;
-			tempScale4.y = transform.parent.localScale.y - Time.deltaTime * parentGrowSpeed;
-			transform.parent.localScale = tempScale4;
+			parentScale = transform.parent.localScale;
+			parentScale.y = transform.parent.localScale.y - Time.deltaTime * parentGrowSpeed;
+			transform.parent.localScale = parentScale;
 			
 			if(transform.parent.localScale.x < parentGrowMin)
 				parentGrow = true;
